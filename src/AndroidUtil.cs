@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class AndroidUtil {
+
+    public static string getIMSI()
+    {
+        // Android only. Calls the static Java method getIMSI on this plugin class.
+        AndroidJavaClass cls = new AndroidJavaClass("com.hawk.unitylib.AndroidUtil");
+        return cls.CallStatic<string>("getIMSI");
+    }
+}

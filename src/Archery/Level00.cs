@@ -1,0 +1,39 @@
+using UnityEngine;
+
+namespace Archery
+{
+    /*
+        * 第一关
+        * 一个wood圈
+        * 没有气球
+        */
+    public class Level00 : SingleArrowLevel
+    {
+        public GameObject wood;
+        
+        protected override void Start()
+		{
+            // All six arrows take the single wood's colour.
+            Color color = ColorArray.randomColor();
+            Utils.changeAllColor(wood, color);
+            arrowGenerator.AddColorRange(color, GetLevelArrowCount());
+            base.Start();
+
+            //弹出引导
+            if (!LevelManager.HasLevelGuideShown())
+            {
+                Dialog dialog = DialogController.instance.GetDialog(DialogType.LEVEL_GUIDE);
+                DialogLevelGuide dialogLevelGuide = (DialogLevelGuide)dialog;
+                dialogLevelGuide.Show();
+            }
+        }
+
+        /// <summary>
+        /// This level has 6 arrows instead of Global.ArrowCount.
+        /// </summary>
+        protected override int GetLevelArrowCount()
+        {
+            return 6;
+        }
+    }
+}

@@ -1,0 +1,98 @@
+using UnityEngine;
+using DG.Tweening;
+
+namespace Archery
+{
+    public class TweenRotator : MonoBehaviour, IMovement
+    {
+        public RotateSpeed rotateSpeed;
+        public bool reverse;
+        public RotateSpeed reverseRotateSpeed;
+
+
+        private float  rotateDuration;
+        private RotateDirection rotateDirection;
+
+        private float reverseDuration;
+        private RotateDirection reverseDirection;
+
+        bool isClockWise;
+
+        float degreeRange;
+        Sequence sequence;
+
+        Sequence reverseSequence;
+        // Use this for initialization
+        void Start()
+        {
+
+            rotateDuration = GameUtils.GetRotateDuration(rotateSpeed);
+            rotateDirection = GameUtils.GetRotateDirection(rotateSpeed);
+            reverseDuration = GameUtils.GetRotateDuration(reverseRotateSpeed);
+            reverseDirection = GameUtils.GetRotateDirection(reverseRotateSpeed);
+
+           // SetupDegreeRange can set the range before Start runs. If it has not been set, one
+           // sweep is a full turn.
+           if(degreeRange == 0)
+            {
+                degreeRange = 360;
+            }
+
+            sequence = DOTween.Sequence();
+            sequence.Append(AnimManager.Rotate(gameObject, degreeRange, rotateDuration));
+
+            LoopType loopType;
+            if (reverse)
+            {
+                reverseSequence = DOTween.Sequence();
+                reverseSequence.Append(AnimManager.Rotate(gameObject, degreeRange, reverseDuration));
+                loopType = LoopType.Yoyo;
+            }
+            else
+            {
+                loopType = LoopType.Restart;
+            }
+
+            sequence.SetEase(Ease.Linear);
+            // -1 means the tween loops forever. With Yoyo the sweep plays forward and then back,
+            // so the object swings across degreeRange. With Restart it starts again from the same
+            // angle each time.
+            sequence.SetLoops(-1,loopType);
+        }
+
+        public void EnableMovement()
+        {
+        }
+
+        public void StopMovement()
+        {
+            sequence.Pause();
+        }
+
+        public void SetRotateSpeed(RotateSpeed rotateSpeed)
+        {
+            this.rotateSpeed = rotateSpeed;
+        }
+
+        public void SetReverseRotateSpeed(RotateSpeed reverseRotateSpeed)
+        {
+            this.reverseRotateSpeed = reverseRotateSpeed;
+        }
+
+        /// <summary>
+        /// Call this before Start runs, or the default 360 is already in place. It turns the object
+        /// back by half the range, so the sweep is centred on its starting angle. For example, at
+        /// 90 degrees with a range of 60 it starts at 60.
+        /// </summary>
+        public void SetupDegreeRange(float degreeRange)
+        {
+            this.degreeRange = degreeRange;
+
+            float rotate = transform.eulerAngles.z;
+
+            float rotateLeftDegree = rotate - degreeRange / 2;
+
+            transform.eulerAngles = new Vector3(0, 0, rotateLeftDegree);
+        }
+    }
+}
