@@ -35,7 +35,7 @@ public class BtnShare : BtnBase
         var url = string.Empty;
         url = "https://play.google.com/store/apps/details?id=com.example.archerygame";
         var message = "Arrows are ready, get them on:" + url;
-        ShareUtil.ShareNative(message, getShareFilePath("Image/share"));
+        ShareUtil.ShareNative(message, getShareFilePath("Image/share"), url);
     }
 
     /// <summary>

@@ -24,6 +24,7 @@ public class SoundManager : MonoBehaviour
         instance.wood = (Resources.Load("Musics/wood") as AudioClip);
 
         loadBalloonSound("Musics/balloon_explode");
+        loadArrowSound("Musics/arrow");
 
         // The settings are read once here. updateSound and updateMusic keep these fields and the
         // stored prefs in step.
@@ -46,6 +47,9 @@ public class SoundManager : MonoBehaviour
 
     //balloon sound
     private AudioClip balloonExplode;
+
+    //arrow sound
+    private AudioClip arrow;
 
     private AudioClip fail;
     private AudioClip win;
@@ -130,6 +134,7 @@ public class SoundManager : MonoBehaviour
         if(!soundOn){
             return;
         }
+        oneShotAudio.PlayOneShot (arrow);
     }
 
     //点中气球音效
@@ -184,6 +189,7 @@ public class SoundManager : MonoBehaviour
 
     //bow sound
     public static void loadArrowSound(string path){
+        instance.arrow = (Resources.Load(path) as AudioClip);
     }
 
     //balloon sound

@@ -62,7 +62,7 @@ namespace Archery
             base.Update();
 
             // 进行移动
-            if (gameStatus == Global.PlayStatus.Normal)
+            if (gameStatus == GameStatus.Started)
             {
                 // The group falls only while play is normal, at a steady speed per second no
                 // matter the frame rate.

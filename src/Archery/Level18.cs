@@ -69,7 +69,7 @@ namespace Archery
             base.Update();
 
             // 进行移动
-            if (gameStatus == Global.PlayStatus.Normal)
+            if (gameStatus == GameStatus.Started)
             {
                 // The group moves down only while play is normal, scaled by deltaTime.
                 balloonGroup.transform.Translate(Vector3.down * balloonSpeed * Time.deltaTime);

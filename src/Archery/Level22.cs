@@ -68,7 +68,7 @@ namespace Archery
         {
             base.Update();
             // Update uses balloonGroup, which only exists after Start has run.
-            if (gameStatus == Global.PlayStatus.Normal)
+            if (gameStatus == GameStatus.Started)
             {
                 balloonGroup.transform.Translate(Vector3.down * balloonSpeed * Time.deltaTime);
             }

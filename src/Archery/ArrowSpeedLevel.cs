@@ -1,0 +1,9 @@
+namespace Archery
+{
+    public enum ArrowSpeedLevel
+    {
+        Slow,
+        Medium,
+        Fast
+    }
+}

@@ -1,0 +1,9 @@
+namespace Archery
+{
+    public enum BalloonHorizontalSpeed
+    {
+        Slow,
+        Medium,
+        Fast
+    }
+}

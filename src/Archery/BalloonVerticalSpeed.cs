@@ -1,0 +1,9 @@
+namespace Archery
+{
+    public enum BalloonVerticalSpeed
+    {
+        Slow,
+        Medium,
+        Fast
+    }
+}

@@ -1,0 +1,10 @@
+namespace Archery
+{
+    public enum Direction
+    {
+        Up,
+        Down,
+        Left,
+        Right
+    }
+}

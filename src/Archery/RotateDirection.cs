@@ -1,0 +1,8 @@
+namespace Archery
+{
+    public enum RotateDirection
+    {
+        ClockWise,
+        AntiClockWise
+    }
+}

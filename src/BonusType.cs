@@ -1,0 +1,6 @@
+public enum BonusType
+{
+    Level_Coin,
+    Level_Finish,
+    AD_Video
+}
