@@ -71,6 +71,14 @@ namespace UnityEngine
 
         public static string ActiveScene { get { return World.activeScene; } }
 
+        /// <summary>The first live object of that name, active or not.</summary>
+        public static GameObject Find(string name)
+        {
+            foreach (GameObject go in World.LiveObjects())
+                if (go.name == name) return go;
+            return null;
+        }
+
         /// <summary>Makes an asset: what build creates gets no messages; its copies do.</summary>
         public static T MakePrefab<T>(Func<T> build) where T : Object
         {
