@@ -9,6 +9,7 @@ namespace UnityEngine
     {
         internal bool destroyed;
         internal bool destroyQueued;
+        internal bool destroying;
         string objectName;
 
         public virtual string name { get { return objectName; } set { objectName = value; } }

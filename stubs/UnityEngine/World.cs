@@ -269,26 +269,27 @@ namespace UnityEngine
             destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
         }
 
+        /// <summary>OnDestroy runs while the object still reads as alive, as in the engine; then it equals null.</summary>
         internal static void DestroyNow(Object obj)
         {
-            if (ReferenceEquals(obj, null) || obj.destroyed) return;
+            if (ReferenceEquals(obj, null) || obj.destroyed || obj.destroying) return;
+            obj.destroying = true;
             GameObject go = obj as GameObject;
             if (go == null)
             {
-                Component c = (Component)obj;
-                MonoBehaviour mb = c as MonoBehaviour;
-                c.destroyed = true;
-                if (mb != null && mb.awoken) Send(mb, "OnDestroy");
+                MonoBehaviour b = obj as MonoBehaviour;
+                if (b != null && b.awoken) Send(b, "OnDestroy");
+                obj.destroyed = true;
                 return;
             }
             foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
-            go.destroyed = true;
             foreach (Component c in go.components.ToArray())
             {
-                c.destroyed = true;
-                MonoBehaviour mb = c as MonoBehaviour;
-                if (mb != null && mb.awoken) Send(mb, "OnDestroy");
+                MonoBehaviour b = c as MonoBehaviour;
+                if (b != null && b.awoken) Send(b, "OnDestroy");
             }
+            go.destroyed = true;
+            foreach (Component c in go.components) c.destroyed = true;
             if (go.transform.parent_ != null) go.transform.parent_.children.Remove(go.transform);
             objects.Remove(go);
             invokes.RemoveAll(i => ReferenceEquals(i.owner.gameObject, go));
