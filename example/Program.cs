@@ -17,6 +17,8 @@ public static class Program
         if (Directory.Exists(data)) Directory.Delete(data, true);
         Host.Reset(data);
         Scenes.Register();
+        // The game's requests go through the proxy: its cloud-config pull reaches the stand-in server.
+        Environment.SetEnvironmentVariable("HTTP_PROXY", CloudServer.Start());
 
         Host.LoadScene("Home");
         Host.StepSeconds(1f);

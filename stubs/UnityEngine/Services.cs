@@ -54,7 +54,8 @@ namespace UnityEngine
         public static RuntimePlatform platform { get { return Host.Platform; } }
         public static string version { get { return PlayerSettings.Version; } }
         public static string identifier { get { return PlayerSettings.Identifier; } }
-        public static string persistentDataPath { get { return Host.DataPath; } }
+        /// <summary>The player's data folder, which always exists, as on a device.</summary>
+        public static string persistentDataPath { get { Directory.CreateDirectory(Host.DataPath); return Host.DataPath; } }
 
         public static void OpenURL(string url)
         {
