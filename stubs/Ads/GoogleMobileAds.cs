@@ -4,14 +4,6 @@ using UnityEngine;
 
 namespace GoogleMobileAds.Api
 {
-    public class MobileAds
-    {
-        public static void Initialize(string appId)
-        {
-            Debug.Log("MobileAds.Initialize: " + appId);
-        }
-    }
-
     public class AdRequest
     {
         private AdRequest()
@@ -29,7 +21,6 @@ namespace GoogleMobileAds.Api
 
     public class AdSize
     {
-        public static readonly AdSize Banner = new AdSize(320, 50);
         public static readonly AdSize SmartBanner = new AdSize(-1, -2);
 
         // Nothing is drawn, so the size is not kept.
@@ -57,12 +48,8 @@ namespace GoogleMobileAds.Api
 
     public class BannerView
     {
-        private bool destroyed;
-
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-        public event EventHandler<EventArgs> OnAdOpening;
-        public event EventHandler<EventArgs> OnAdClosed;
 
         public BannerView(string adUnitId, AdSize adSize, AdPosition position)
         {
@@ -72,7 +59,7 @@ namespace GoogleMobileAds.Api
         {
             SdkFrameQueue.Post(() =>
             {
-                if (!destroyed && OnAdLoaded != null)
+                if (OnAdLoaded != null)
                 {
                     OnAdLoaded(this, EventArgs.Empty);
                 }
@@ -86,11 +73,6 @@ namespace GoogleMobileAds.Api
 
         public void Hide()
         {
-        }
-
-        public void Destroy()
-        {
-            destroyed = true;
         }
     }
 

@@ -161,7 +161,6 @@ namespace UnityEngine
         internal bool started;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return World.StartCoroutine(this, routine); }
-        public void StopAllCoroutines() { World.StopCoroutines(this); }
         public void Invoke(string methodName, float time) { World.Invoke(this, methodName, time); }
         public void CancelInvoke(string methodName) { World.CancelInvoke(this, methodName); }
         public void CancelInvoke() { World.CancelInvoke(this, null); }
@@ -259,7 +258,6 @@ namespace UnityEngine
             set { WorldAngle = value.z; }
         }
         public Quaternion rotation { get { return Quaternion.Euler(eulerAngles); } set { eulerAngles = value.eulerAngles; } }
-        public Quaternion localRotation { get { return Quaternion.Euler(localEulerAngles); } set { localEulerAngles = value.eulerAngles; } }
         public Vector3 localScale { get { return localScale_; } set { localScale_ = value; } }
         public Vector3 lossyScale
         {

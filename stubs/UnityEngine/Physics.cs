@@ -9,10 +9,8 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
-        public float mass = 1f;
-
-        /// <summary>A force over one physics step.</summary>
-        public void AddForce(Vector2 force) { velocity = velocity + force / mass * Time.fixedDeltaTime; }
+        /// <summary>A force over one physics step, on a body of mass 1.</summary>
+        public void AddForce(Vector2 force) { velocity = velocity + force * Time.fixedDeltaTime; }
     }
 
     internal static class Box

@@ -23,7 +23,6 @@ namespace UnityEngine
         public static float unscaledTime { get; internal set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static float fixedDeltaTime { get { return Host.FrameTime; } }
-        public static int frameCount { get; internal set; }
     }
 
     public static class Debug

@@ -130,7 +130,6 @@ namespace UnityEngine
 
         internal static void Frame()
         {
-            Time.frameCount++;
             Time.unscaledDeltaTime = Host.FrameTime;
             Time.deltaTime = Host.FrameTime * Time.timeScale;
             Time.time += Time.deltaTime;
@@ -243,11 +242,6 @@ namespace UnityEngine
                 return;
             }
             co.done = true;
-        }
-
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            foreach (Coroutine co in coroutines) if (co.owner == (object)owner) co.done = true;
         }
 
         internal static void Invoke(MonoBehaviour owner, string method, float time)
