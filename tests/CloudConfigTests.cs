@@ -17,6 +17,7 @@ public class CloudConfigTests : WorldTest, IDisposable
         // A pull that an earlier test's Home started may still be in flight: let it land first.
         Wait(() => !(bool)Field("isRunning").GetValue(Manager));
         PlayerPrefs.DeleteAll();
+        Host.Log.Clear();
     }
 
     static object Manager

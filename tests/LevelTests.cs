@@ -153,6 +153,13 @@ public class LevelTests : WorldTest
         Assert.Empty(Host.Exceptions);
     }
 
+    /// <summary>The signed turn from one angle to another, in -180..180.</summary>
+    static float Turn(float from, float to)
+    {
+        float d = ((to - from) % 360 + 360) % 360;
+        return d > 180 ? d - 360 : d;
+    }
+
     [Fact]
     public void MovingArrowsAndTargetsMove()
     {
@@ -160,7 +167,7 @@ public class LevelTests : WorldTest
         Load("Level_29", L29);
         GameObject arrow = Flying().Single();
         List<float> angles = new List<float>();
-        for (int i = 0; i < 180; i++) { Host.Step(); angles.Add(Mathf.DeltaAngle(0, arrow.transform.eulerAngles.z)); }
+        for (int i = 0; i < 180; i++) { Host.Step(); angles.Add(Turn(0, arrow.transform.eulerAngles.z)); }
         Assert.InRange(angles.Min(), -32f, -28f);
         Assert.InRange(angles.Max(), 28f, 32f);
         // Fired, it stops turning and leaves along its angle.
@@ -169,7 +176,7 @@ public class LevelTests : WorldTest
         Vector2 v = arrow.GetComponent<Rigidbody2D>().velocity;
         Host.Step(10);
         Assert.Equal(z, arrow.transform.eulerAngles.z);
-        Assert.Equal(0, Mathf.DeltaAngle(z + 90, (float)(Math.Atan2(v.y, v.x) * 180 / Math.PI)), 1);
+        Assert.Equal(0, Turn(z + 90, (float)(Math.Atan2(v.y, v.x) * 180 / Math.PI)), 1);
 
         // A horizontal mover turns back at its limit: screen half-width 2.8125 less 0.8125.
         Load("Level_14", L14);
@@ -184,7 +191,7 @@ public class LevelTests : WorldTest
         Transform wood = Host.Find("WoodGroup(Clone)").transform;
         float before = wood.eulerAngles.z;
         Host.StepSeconds(0.5f);
-        Assert.Equal(40f, Mathf.DeltaAngle(before, wood.eulerAngles.z), 0);
+        Assert.Equal(40f, Turn(before, wood.eulerAngles.z), 0);
         Assert.Empty(Host.Exceptions);
     }
 
