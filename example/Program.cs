@@ -17,11 +17,19 @@ public static class Program
         if (Directory.Exists(data)) Directory.Delete(data, true);
         Host.Reset(data);
         Scenes.Register();
-        // The game's requests go through the proxy: its cloud-config pull reaches the stand-in server.
+        // The game's requests go through the proxy: its cloud-config pull reaches the stand-in server,
+        // and the https country lookup stays on this machine too (refused there: the country stays US).
         Environment.SetEnvironmentVariable("HTTP_PROXY", CloudServer.Start());
+        Environment.SetEnvironmentVariable("HTTPS_PROXY", CloudServer.Start());
 
         Host.LoadScene("Home");
         Host.StepSeconds(1f);
+        // Home stays up in real time until its cloud-config pull has landed (5 s at most).
+        for (int frame = 0; frame < 300 && !Host.Log.Exists(l => l.Contains("CloudControlManager.success") || l.Contains("CloudControlManager.failed")); frame++)
+        {
+            System.Threading.Thread.Sleep(16);
+            Host.Step();
+        }
         Tap("Play");
         Host.StepSeconds(1.5f);
         Console.WriteLine("Scene: " + Host.ActiveScene);

@@ -20,6 +20,7 @@ public abstract class WorldTest : IDisposable
         DataFolder = Path.Combine(Path.GetTempPath(), "archery-tests", Guid.NewGuid().ToString("N"));
         Host.Quiet = true;
         Environment.SetEnvironmentVariable("HTTP_PROXY", CloudServer.Start());
+        Environment.SetEnvironmentVariable("HTTPS_PROXY", CloudServer.Start());
         Host.Reset(DataFolder);
         SetStatic(typeof(BtnBase), "clickTime", default(DateTime));
         SetStatic(typeof(LevelManager), "completedLevelSet", null);
