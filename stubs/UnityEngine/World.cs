@@ -316,16 +316,8 @@ namespace UnityEngine
             copy.transform.position = position ?? src.transform.position;
             copy.transform.eulerAngles = rotation.HasValue ? rotation.Value.eulerAngles : src.transform.eulerAngles;
             copy.transform.localScale = src.transform.localScale;
-            foreach (Component c in made) OnAddedAfterClone(c);
+            foreach (Component c in made) OnAdded(c);
             return (T)map[original];
-        }
-
-        static void OnAddedAfterClone(Component c)
-        {
-            MonoBehaviour b = c as MonoBehaviour;
-            if (b == null || c.gameObject.isAsset) return;
-            if (buildDepth > 0) pendingAwake.Add(b);
-            else if (c.gameObject.activeInHierarchy) DoAwake(b);
         }
 
         static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map, List<Component> made)
@@ -433,9 +425,7 @@ namespace UnityEngine
         {
             object y = waitFor;
             if (y is WaitForSeconds) return Time.time < until;
-            if (y is CustomYieldInstruction) return ((CustomYieldInstruction)y).keepWaiting;
             if (y is AsyncOperation) return !((AsyncOperation)y).isDone;
-            if (y is Coroutine) return !((Coroutine)y).done;
             return false;
         }
     }
