@@ -559,8 +559,8 @@ public class LevelTests : WorldTest
     {
         GameObject b = Trigger(S("Balloon", Balloon, 0, 0, 0.5f));
         BalloonController c = b.AddComponent<BalloonController>();
-        c.lightDot = Part("LightDot", b);
-        c.coin = Part("Coin", b);
+        c.lightDot = SpriteChild(b, "LightDot");
+        c.coin = SpriteChild(b, "Coin");
         c.particle = Host.MakePrefab(() => new GameObject("Particle").AddComponent<ParticleSystem>());
         c.coinAddEffect = Host.MakePrefab(() =>
         {
@@ -570,13 +570,5 @@ public class LevelTests : WorldTest
             return e.gameObject;
         });
         return b;
-    }
-
-    static GameObject Part(string name, GameObject parent)
-    {
-        GameObject go = new GameObject(name);
-        go.AddComponent<SpriteRenderer>();
-        go.transform.SetParent(parent.transform);
-        return go;
     }
 }

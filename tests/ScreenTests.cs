@@ -282,7 +282,7 @@ public class ScreenTests : WorldTest
     {
         GameObject go = new GameObject("Burst");
         go.AddComponent<ParticleSystem>();
-        Child(go, "Sparks").AddComponent<ParticleSystem>();
+        SpriteChild(go, "Sparks").AddComponent<ParticleSystem>();
         return go;
     }
 
@@ -294,20 +294,12 @@ public class ScreenTests : WorldTest
             GameObject b = Scenes.Sprite("Balloon" + i, Global.TAG_Balloon, new Vector3(i - 1.5f, 0, 0), 0.8f);
             b.transform.SetParent(group.transform);
             BalloonController c = b.AddComponent<BalloonController>();
-            c.lightDot = Child(b, "Light");
-            c.coin = Child(b, "Coin");
+            c.lightDot = SpriteChild(b, "Light");
+            c.coin = SpriteChild(b, "Coin");
             c.coin.SetActive(false);
             c.particle = particle.GetComponent<ParticleSystem>();
             c.coinAddEffect = effect;
         }
         return group;
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.AddComponent<SpriteRenderer>();
-        go.transform.SetParent(parent.transform);
-        return go;
     }
 }

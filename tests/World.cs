@@ -32,6 +32,15 @@ public abstract class WorldTest : IDisposable
         SetStatic(typeof(LevelChoose), "fromScene", null);
     }
 
+    /// <summary>A child object with a sprite, as balloon parts and particle parts are in the prefabs.</summary>
+    protected static GameObject SpriteChild(GameObject parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.AddComponent<SpriteRenderer>();
+        go.transform.SetParent(parent.transform);
+        return go;
+    }
+
     static void SetStatic(Type type, string field, object value)
     {
         type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
