@@ -90,14 +90,24 @@ public class LevelTests : WorldTest
             arrowWall = Trigger(S("ArrowWall", Global.TAG_ArrowWall, 2, 4, 1)).AddComponent<ArrowWallController>().gameObject;
             balloon = B(-2, 3);
         };
-        foreach (string hit in new[] { "colour", "wall", "arrowWall", "arrow" })
+        foreach (string hit in new[] { "colour", "wall", "arrowWall", "stuckArrowWall", "arrow" })
         {
             GameUtils.ResumeGame();
             Host.Log.Clear();
             Load("Fail", scene);
             GameObject arrow = Flying().Single();
             Fire();
-            if (hit == "arrow")
+            if (hit == "stuckArrowWall")
+            {
+                // An arrow stuck in the wood, carried into the arrow wall: the wall's own fail ends the level.
+                Host.Contact(arrow, Host.Find("Wood"));
+                Host.StepSeconds(0.3f);
+                Assert.False(BaseLevel.HasGameEnded());
+                Host.Contact(arrow, arrowWall);
+                Host.Step();
+                Assert.True(arrow == null);
+            }
+            else if (hit == "arrow")
             {
                 Host.Contact(arrow, Host.Find("Wood"));
                 Host.StepSeconds(0.3f);

@@ -8,8 +8,8 @@ namespace Archery {
 
 			Debug.Log ("OnTriggerEnter2D:" + other.gameObject.name);
 			if (other.gameObject.CompareTag (Global.TAG_Arrow)) {
-				// An arrow reaching this wall is removed at once, and the fail goes out with no
-				// delay argument.
+				// An arrow reaching this wall is removed at once, and the fail goes out with the
+				// fixed end delay.
 				Destroy (other.gameObject);
 				onGameFail ();
 			}
@@ -17,7 +17,7 @@ namespace Archery {
 
 		private void onGameFail() {
 			// publish game fail event
-			EventService.Instance.GetEvent<GameEvent.GAME_FAIL> ().Publish ();
+			EventService.Instance.GetEvent<GameEvent.GAME_FAIL> ().Publish (Global.GAME_END_DELAY);
 		}
 
 	}
