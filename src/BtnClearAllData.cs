@@ -11,6 +11,7 @@ public class BtnClearAllData : BtnBase {
         base.OnButtonClick();
 
         PlayerPrefs.DeleteAll();
+        LevelManager.GetCompletedLevelSet().Clear();
 
     }
 }

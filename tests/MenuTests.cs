@@ -186,8 +186,15 @@ public class MenuTests : WorldTest
             Assert.Equal("kept", File.ReadAllText(image));
 
             LevelManager.SetCurrentLevel(4);
+            LevelManager.AddCompletedLevel(2);
             Tap("Clear");
             Assert.Equal(1, LevelManager.GetCurrentLevel());
+            Assert.Empty(LevelManager.GetCompletedLevelSet());
+            // The same level won again is saved, and a new start reads it back.
+            LevelManager.AddCompletedLevel(2);
+            Host.ReloadPlayerPrefs();
+            typeof(LevelManager).GetField("completedLevelSet", Hidden).SetValue(null, null);
+            Assert.Equal(new[] { 2 }, LevelManager.GetCompletedLevelSet());
 
             Host.Platform = RuntimePlatform.IPhonePlayer;
             Host.LoadScene("Setting");
