@@ -193,7 +193,7 @@ public class MenuTests : WorldTest
             // The same level won again is saved, and a new start reads it back.
             LevelManager.AddCompletedLevel(2);
             Host.ReloadPlayerPrefs();
-            typeof(LevelManager).GetField("completedLevelSet", Hidden).SetValue(null, null);
+            SetStatic(typeof(LevelManager), "completedLevelSet", null);
             Assert.Equal(new[] { 2 }, LevelManager.GetCompletedLevelSet());
 
             Host.Platform = RuntimePlatform.IPhonePlayer;

@@ -41,7 +41,7 @@ public abstract class WorldTest : IDisposable
         return go;
     }
 
-    static void SetStatic(Type type, string field, object value)
+    protected static void SetStatic(Type type, string field, object value)
     {
         type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
     }
