@@ -15,6 +15,7 @@ namespace Archery
         protected GameStatus gameStatus;
         bool isArrowFlying = false;
         bool hasFailUIShown = false;
+        bool hasGameWon = false;
         /// <summary>
         /// Set in Awake and cleared in OnDestroy, so the static queries only see the level that is
         /// currently loaded.
@@ -94,7 +95,7 @@ namespace Archery
                     shouldFireArrow = true;
                 }
             }
-            else if (gameStatus == GameStatus.Ended && Global.PauseWhenGameFailed())
+            else if (gameStatus == GameStatus.Ended && !hasGameWon && Global.PauseWhenGameFailed())
             {
                 //时间暂停，检测鼠标事件
                 if (Input.GetMouseButtonDown(0) && !TouchHelper.IsPointerOverUIObject())
@@ -130,6 +131,7 @@ namespace Archery
             }
             Debug.Log("onGameSuccess");
             gameStatus = GameStatus.Ended;
+            hasGameWon = true;
             SoundManager.instance.playWin();
             StartCoroutine(gameWinCoroutine());
             onGameEnd();

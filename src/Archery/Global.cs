@@ -23,7 +23,7 @@ namespace Archery
 
         public static readonly string TAG_WoodLeft = "WoodLeft";
         public static readonly string TAG_WoodRight = "WoodRight";
-        public static readonly string TAG_WoodTop = "WoodRight";
+        public static readonly string TAG_WoodTop = "WoodTop";
 
         public static readonly string TAG_BalloonLeft = "BalloonLeft";
         public static readonly string TAG_BalloonRight = "BalloonRight";
