@@ -10,7 +10,7 @@ public class LevelGridController : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        GameObject item = Resources.Load<GameObject>("Prefabs\\LevelItem");
+        GameObject item = Resources.Load<GameObject>("Prefabs/LevelItem");
         gridLayoutGroup = GetComponent<GridLayoutGroup>();
         int totalLevel = LevelManager.GetTotalLevel();
         int openLevel = LevelManager.GetUnlockedLevel();

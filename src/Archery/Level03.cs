@@ -118,18 +118,18 @@ namespace Archery
                 case 1:
                     leftCount = 5;
                     rightCount = 3;
-                    resourcePath = @"Prefabs\WoodGroup_3x2";
+                    resourcePath = "Prefabs/WoodGroup_3x2";
                     break;
                 case 2:
                     leftCount = 6;
                     rightCount = 2;
-                    resourcePath = @"Prefabs\WoodGroup_7x3";
+                    resourcePath = "Prefabs/WoodGroup_7x3";
                     break;
                 case 0:
                 default:
                     leftCount = 4;
                     rightCount =4;
-                    resourcePath = @"Prefabs\WoodGroup_1x1";
+                    resourcePath = "Prefabs/WoodGroup_1x1";
                     break;
             }
             GameObject woodPrefab = Resources.Load<GameObject>(resourcePath);

@@ -43,7 +43,7 @@ namespace Archery
 
             // 气球组
             int groupType = UnityEngine.Random.Range(1,8);
-            string path = "Prefabs\\Game\\BalloonGroup" + groupType;
+            string path = "Prefabs/Game/BalloonGroup" + groupType;
             Debug.Log("balloonGroupPath:"+path);
             // Resources.Load returns null if no prefab exists at the path, and then Instantiate
             // fails.

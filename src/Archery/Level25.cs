@@ -108,21 +108,21 @@ namespace Archery
                     rightCount = 4;
                     bottomCount = 2;
 
-                    randomPath = "Prefabs\\WoodGroup_3x2x1";
+                    randomPath = "Prefabs/WoodGroup_3x2x1";
                     break;
                 case 2:
                     leftCount = 8;
                     rightCount = 2;
                     bottomCount = 2;
 
-                    randomPath = "Prefabs\\WoodGroup_4x1x1";
+                    randomPath = "Prefabs/WoodGroup_4x1x1";
                     break;
                 default:
                     leftCount = 4;
                     rightCount = 4;
                     bottomCount = 4;
 
-                    randomPath = "Prefabs\\WoodGroup_1x1x1";
+                    randomPath = "Prefabs/WoodGroup_1x1x1";
                     break;
             }
             GameObject obj = UnityEngine.Resources.Load<GameObject>(randomPath);
