@@ -67,6 +67,10 @@ namespace Archery {
 			return colorList [index];
 		}
 
+		public bool hasColor(Color color) {
+			return colorList.Contains (color);
+		}
+
 		public void removeColor(Color color) {
 			// Removes only the first matching entry.
 			colorList.Remove (color);

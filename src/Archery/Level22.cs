@@ -76,6 +76,8 @@ namespace Archery
 
         override protected GameObject generateArrow()
         {
+            // A colour the generator has run out of no longer waits for its turn in this round.
+            tempColorList.RemoveAll(c => !arrowGenerator.hasColor(c));
             if (tempColorList.Count == 0)
             {
                 tempColorList.AddRange(colorList);
@@ -83,8 +85,8 @@ namespace Archery
 
             Color color = arrowGenerator.peekColor();
 
-            // Peeks until it finds a colour not yet used this round; this never ends if no unused
-            // colour remains in the generator.
+            // Peeks until it finds a colour not yet used this round; the round holds only colours
+            // the generator still has.
             while (!tempColorList.Contains(color))
             {
                 color = arrowGenerator.peekColor();

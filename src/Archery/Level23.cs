@@ -107,6 +107,8 @@ namespace Archery
         /// </summary>
         protected override GameObject generateArrow()
         {
+            // A colour the generator has run out of no longer waits for its turn in this round.
+            tempColorList.RemoveAll(c => !arrowGenerator.hasColor(c));
             if (tempColorList.Count == 0)
             {
                 tempColorList.AddRange(colorList);
@@ -115,8 +117,8 @@ namespace Archery
 
             Color peekColor = arrowGenerator.peekColor();
 
-            // Keeps peeking until the generator offers a colour not yet used this round. If the
-            // only colours left in the generator are already used, this never exits.
+            // Keeps peeking until the generator offers a colour not yet used this round; the round
+            // holds only colours the generator still has.
             while (!tempColorList.Contains(peekColor))
             {
                 peekColor = arrowGenerator.peekColor();
