@@ -146,14 +146,13 @@ namespace Archery {
 			case RotateSpeed.Fast:
 				return Global.Rotate_Duration_Fast;
 			case RotateSpeed.Fast_Reverse:
-				// For the reverse speeds this returns the negated degree value, not a duration.
-				return -Global.Rotate_Fast;
+				return Global.Rotate_Duration_Fast;
 			case RotateSpeed.Medium:
 				return Global.Rotate_Duration_Medium;
 			case RotateSpeed.Medium_Reverse:
-				return -Global.Rotate_Medium;
+				return Global.Rotate_Duration_Medium;
 			case RotateSpeed.Slow_Reverse:
-				return -Global.Rotate_Slow;
+				return Global.Rotate_Duration_Slow;
 			default:
 				return Global.Rotate_Duration_Slow;
 			}

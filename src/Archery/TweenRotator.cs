@@ -44,9 +44,11 @@ namespace Archery
             LoopType loopType;
             if (reverse)
             {
+                // The swing back follows the sweep in the same sequence, at the reverse speed.
                 reverseSequence = DOTween.Sequence();
-                reverseSequence.Append(AnimManager.Rotate(gameObject, degreeRange, reverseDuration));
-                loopType = LoopType.Yoyo;
+                reverseSequence.Append(AnimManager.Rotate(gameObject, -degreeRange, reverseDuration));
+                sequence.Append(reverseSequence);
+                loopType = LoopType.Restart;
             }
             else
             {
@@ -54,9 +56,9 @@ namespace Archery
             }
 
             sequence.SetEase(Ease.Linear);
-            // -1 means the tween loops forever. With Yoyo the sweep plays forward and then back,
-            // so the object swings across degreeRange. With Restart it starts again from the same
-            // angle each time.
+            // -1 means the tween loops forever, starting again from the same angle each time; with
+            // reverse each loop sweeps forward and then back, so the object swings across
+            // degreeRange.
             sequence.SetLoops(-1,loopType);
         }
 

@@ -317,8 +317,9 @@ namespace DG.Tweening
 
         private static void RenderEntry(Entry e, float time)
         {
-            // A nested tween first runs (and reads its start value) when the sequence reaches it.
-            if (!e.tween.rendered && time < e.start) return;
+            // A nested tween first runs (and reads its start value) when the sequence reaches it;
+            // before its start it is only rewound, once, so an earlier tween of the same value wins.
+            if (time < e.start && (!e.tween.rendered || e.tween.position <= 0f)) return;
             e.tween.GoTo(time - e.start);
         }
     }
