@@ -179,10 +179,12 @@ public class FacebookAds : BaseAdsPlugin
 
     public override void hideBanner()
     {
-        // Disposes the view but keeps the reference, so a later loadBanner reuses it.
+        // Disposes the view and drops it, so a later loadBanner builds a new one.
         if (adView != null)
         {
             adView.Dispose();
+            adView = null;
+            bannerLoaded = false;
         }
     }
 
