@@ -289,6 +289,19 @@ public class AdsTests : WorldTest, IDisposable
         n[0].Receive(0);
         Host.StepSeconds(AdsInfo.instance.banneTimeOut);
         Assert.Equal(new[] { 0 }, Banners(n));
+
+        // An Audience Network banner once hidden is no longer ready; a later load makes it ready again.
+        AdsInfo.instance.facebook.bannerIDAndroid = "facebook-banner";
+        FacebookAds facebook = FacebookAds.instance;
+        facebook.loadBanner(BaseAdsPlugin.BannerPos.Bottom);
+        Host.Step();
+        Assert.True(facebook.isBannerReady());
+        facebook.hideBanner();
+        Assert.False(facebook.isBannerReady());
+        facebook.loadBanner(BaseAdsPlugin.BannerPos.Bottom);
+        Host.Step();
+        Assert.True(facebook.isBannerReady());
+        AdsInfo.instance.facebook.bannerIDAndroid = "";
         Assert.Empty(Host.Exceptions);
     }
 }

@@ -202,6 +202,21 @@ public class LevelTests : WorldTest
         float before = wood.eulerAngles.z;
         Host.StepSeconds(0.5f);
         Assert.Equal(40f, Turn(before, wood.eulerAngles.z), 0);
+
+        // A reversing tween rotator sweeps its range in the fast duration (2.6 s) and swings back
+        // in the slow one (4.5 s), once each way, then again.
+        TweenRotator tween = new GameObject("Swing").AddComponent<TweenRotator>();
+        tween.SetRotateSpeed(RotateSpeed.Fast);
+        tween.reverse = true;
+        tween.SetReverseRotateSpeed(RotateSpeed.Slow_Reverse);
+        tween.SetupDegreeRange(60);
+        List<float> swing = new List<float>();
+        for (int i = 0; i < 60 * 9; i++) { Host.Step(); swing.Add(Turn(0, tween.transform.eulerAngles.z)); }
+        Assert.InRange(swing[155], 29f, 30f);
+        Assert.InRange(swing[155 + 135], -1f, 1f);
+        Assert.InRange(swing[155 + 270], -30f, -29f);
+        Assert.InRange(swing.Min(), -30f, -29f);
+        Assert.InRange(swing.Max(), 29f, 30f);
         Assert.Empty(Host.Exceptions);
     }
 
@@ -214,7 +229,9 @@ public class LevelTests : WorldTest
             { "10", () => Level<Level10>().woodGroup = Woods(4, 3, 2) }, { "11", () => Level<Level11>().woodGroup = Woods(4, 3, 2) },
             { "12", L12 }, { "13", L13 }, { "14", L14 }, { "15", L15 }, { "16", L16 },
             { "17", L17 }, { "18", L18 }, { "19", L19 }, { "20", L20 }, { "21", L21 },
-            { "22", L22 }, { "23", L23 }, { "25", L25 }, { "27", L27 }, { "29", L29 },
+            { "22", () => L22(3, 3, 3, 3) }, { "22 with uneven colours", () => L22(3, 1) },
+            { "23", () => L23(3, 3, 3, 3) }, { "23 with uneven colours", () => L23(1, 3) },
+            { "25", L25 }, { "27", L27 }, { "29", L29 },
             { "30", L30 }, { "31", L31 },
         };
         List<string> failures = new List<string>();
@@ -461,18 +478,18 @@ public class LevelTests : WorldTest
         l.degreeRange = 60;
     }
 
-    void L22()
+    void L22(params int[] arrowCounts)
     {
         Level22 l = Level<Level22>();
-        l.arrowCountArray = new[] { 3, 3, 3, 3 };
+        l.arrowCountArray = arrowCounts;
         l.balloonGroupPosition = new Vector3(0, 3, 0);
     }
 
-    void L23()
+    void L23(params int[] arrowCounts)
     {
         Level23 l = Level<Level23>();
         l.balloonGroup = Group("BalloonGroup", 4, g => { });
-        l.arrowCountArray = new[] { 3, 3, 3, 3 };
+        l.arrowCountArray = arrowCounts;
         l.balloonPair = Host.MakePrefab(() => Balloons(2));
         l.balloonScreenLimit = 0.8125f;
         l.balloonPairHeight = 0.6f;
