@@ -54,7 +54,11 @@ public class FacebookAds : BaseAdsPlugin
             return;
         }
         // Each call makes a new ad object and sets new handlers, so the load retries below rebuild
-        // it.
+        // it; the one it replaces is disposed.
+        if (interstitial != null)
+        {
+            interstitial.Dispose();
+        }
         interstitial = new InterstitialAd(id);
         interstitial.Register(gameObject);
 
@@ -86,16 +90,8 @@ public class FacebookAds : BaseAdsPlugin
         };
         interstitial.interstitialAdDidClose = delegate ()
         {
-            // Both close handlers start a load, so one close can start two requests.
+            // Only this close handler is set, so one close starts one load and one closed event.
             interstitial.LoadAd();
-            if (onInterstitialEvent != null)
-            {
-                onInterstitialEvent(1, AdsEvent.onADClosed);
-            }
-        };
-        interstitial.InterstitialAdWillClose = delegate ()
-        {
-            loadInterstitial();
             if (onInterstitialEvent != null)
             {
                 onInterstitialEvent(1, AdsEvent.onADClosed);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
@@ -31,6 +32,8 @@ public class AdsTests : WorldTest, IDisposable
     public AdsTests()
     {
         saved = Ads.instance;
+        // The Audience Network wrapper is made under the kept Ads, so it outlives each test's world.
+        Assert.NotNull(FacebookAds.instance);
         AdsRemoteConfig.instance.begin();
         Host.Step();
         interval = AdsInfo.instance.interstitialInterval;
@@ -242,6 +245,23 @@ public class AdsTests : WorldTest, IDisposable
         Assert.False(a.showInterstitial());
         Assert.Equal(new[] { 2, 1, 1 }, Inters(n));
         Assert.Equal(1, PlayerPrefs.GetInt("no_ads", 0));
+
+        // Audience Network: a second load replaces the first ad, whose answer no longer arrives;
+        // one close reloads once and is reported once.
+        AdsInfo.instance.facebook.interstitialIDAndroid = "facebook-interstitial";
+        List<string> events = new List<string>();
+        FacebookAds facebook = FacebookAds.instance;
+        BaseAdsPlugin.onInterstitialListener record = (index, e) => events.Add(e);
+        facebook.onInterstitialEvent += record;
+        facebook.loadInterstitial();
+        facebook.loadInterstitial();
+        Host.Step();
+        facebook.showInterstitial();
+        Host.Step();
+        Host.Step();
+        Assert.Equal(new[] { BaseAdsPlugin.AdsEvent.onADReceive, BaseAdsPlugin.AdsEvent.onADClosed, BaseAdsPlugin.AdsEvent.onADReceive }, events);
+        facebook.onInterstitialEvent -= record;
+        AdsInfo.instance.facebook.interstitialIDAndroid = "";
     }
 
     [Fact]

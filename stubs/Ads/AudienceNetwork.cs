@@ -63,7 +63,6 @@ namespace AudienceNetwork
         public FBInterstitialAdBridgeCallback InterstitialAdDidLoad;
         public FBInterstitialAdBridgeErrorCallback InterstitialAdDidFailWithError;
         public FBInterstitialAdBridgeCallback InterstitialAdDidClick;
-        public FBInterstitialAdBridgeCallback InterstitialAdWillClose;
         public FBInterstitialAdBridgeCallback interstitialAdDidClose;
 
         public InterstitialAd(string placementId)
@@ -92,7 +91,7 @@ namespace AudienceNetwork
             });
         }
 
-        /// <summary>Shows a loaded ad; it closes on the next frame (InterstitialAdWillClose, then interstitialAdDidClose).</summary>
+        /// <summary>Shows a loaded ad; it closes on the next frame (interstitialAdDidClose).</summary>
         public bool Show()
         {
             if (!loaded)
@@ -106,16 +105,18 @@ namespace AudienceNetwork
                 {
                     return;
                 }
-                if (InterstitialAdWillClose != null)
-                {
-                    InterstitialAdWillClose();
-                }
                 if (interstitialAdDidClose != null)
                 {
                     interstitialAdDidClose();
                 }
             });
             return true;
+        }
+
+        /// <summary>Unregisters the ad: no callbacks arrive after this.</summary>
+        public void Dispose()
+        {
+            owner = null;
         }
     }
 }
