@@ -20,7 +20,7 @@ public class ADRemoveStatisticsHelper
         }
         string name = "remove_ads";
         string param_1 = result;
-        FBStatisticsUtils.ClickEvent(name, null, param_1);
+        FBStatisticsUtils.ClickEvent(name, from, param_1);
         from = null;
     }
 }

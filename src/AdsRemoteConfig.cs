@@ -82,6 +82,11 @@ public class AdsRemoteConfig : MonoBehaviour
         Invoke("onTimeOut", 5f);
     }
 
+    private void OnDestroy()
+    {
+        RemoteSettings.Updated -= handleRemoteUpdate;
+    }
+
     private void handleRemoteUpdate()
     {
         AdsConfig config = null;
@@ -153,7 +158,11 @@ public class AdsRemoteConfig : MonoBehaviour
     {
         String imsi = string.Empty;
 
-        imsi = AndroidUtil.getIMSI();
+        // The Java class is there on Android only.
+        if (Application.platform == RuntimePlatform.Android)
+        {
+            imsi = AndroidUtil.getIMSI();
+        }
         string url = "https://lscreen.example/api/ping?imsi=" + Uri.EscapeDataString(imsi ?? string.Empty); 
         WWW request = new WWW(url);
         yield return request;

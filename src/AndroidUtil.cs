@@ -5,7 +5,9 @@ public class AndroidUtil {
     public static string getIMSI()
     {
         // Android only. Calls the static Java method getIMSI on this plugin class.
-        AndroidJavaClass cls = new AndroidJavaClass("com.hawk.unitylib.AndroidUtil");
-        return cls.CallStatic<string>("getIMSI");
+        using (AndroidJavaClass cls = new AndroidJavaClass("com.hawk.unitylib.AndroidUtil"))
+        {
+            return cls.CallStatic<string>("getIMSI");
+        }
     }
 }

@@ -121,6 +121,7 @@ public class CloudControlManager : MonoBehaviour
             }
         }
 
+        request.Dispose();
         isRunning = false;
         // The static getters read ad and game without null checks, so both must be set after every
         // pull.

@@ -46,6 +46,11 @@ public class DialogLevelDailyEnd : ScaleAnimDialog
     /// </summary>
     public override void Close()
     {
+        if (!IsShowing())
+        {
+            return;
+        }
+
         base.Close();
         onCloseEvent();
     }
@@ -55,6 +60,11 @@ public class DialogLevelDailyEnd : ScaleAnimDialog
     /// </summary>
     public void PlayAgain()
     {
+        if (!IsShowing())
+        {
+            return;
+        }
+
         Close();
         onPlayAgainEvent();
     }

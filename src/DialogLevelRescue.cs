@@ -25,6 +25,10 @@ public class DialogLevelRescue : ScaleAnimDialog
     private void OnDestroy()
     {
         sInstance = null;
+        if (tweener != null)
+        {
+            tweener.Kill();
+        }
     }
 
     public override void Show()
@@ -40,6 +44,8 @@ public class DialogLevelRescue : ScaleAnimDialog
         VideoRewardManager.instance.showRewardVideo();
         FBStatisticsUtils.PopupContinue(StatisticsUtils.GetCurrentLevelName(), "continue");
         hasStatisticsLogged = true;
+        // A countdown that has not started yet never starts.
+        StopAllCoroutines();
         if (tweener != null)
         {
             // Stops the countdown while the video plays so the timeout cannot close the dialog.

@@ -74,8 +74,7 @@ public abstract class EventBaseArg<T> : EventBase
     /// </summary>
     public new void Clear()
     {
-        if (_actions == null) return;
-        _actions.Clear();
+        if (_actions != null) _actions.Clear();
         base.Clear();
     }
 }

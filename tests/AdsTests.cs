@@ -35,7 +35,11 @@ public class AdsTests : WorldTest, IDisposable
         // The Audience Network wrapper is made under the kept Ads, so it outlives each test's world.
         Assert.NotNull(FacebookAds.instance);
         AdsRemoteConfig.instance.begin();
+        // The kept config object is gone after the first test; this world's update still passes here.
+        Action ignore = () => { };
+        RemoteSettings.Updated += ignore;
         Host.Step();
+        RemoteSettings.Updated -= ignore;
         interval = AdsInfo.instance.interstitialInterval;
         bannerEnable = AdsInfo.instance.bannerEnable;
     }

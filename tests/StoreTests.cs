@@ -104,7 +104,7 @@ public class StoreTests : WorldTest
             Tap("Close");
             Tap("NoAds");
             Tap("Close");
-            Assert.Equal(new[] { "success_unlock_levels", "success_remove_unlock", "success_remove_ads", "cancel" }, Stats("remove_ads"));
+            Assert.Equal(new[] { "page_home success_unlock_levels", "page_home success_remove_unlock", "page_home success_remove_ads", "page_home cancel" }, Stats("remove_ads"));
 
             // A new start reads the flag back from the saved prefs.
             Application.Quit();

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         /// <summary>The Java class name; for an object that a call returned, "Target.method" of that call.</summary>
         public readonly string ClassName;
@@ -45,6 +45,11 @@ namespace UnityEngine
         {
             Record(fieldName, new object[0]);
             return Result<FieldType>(fieldName);
+        }
+
+        /// <summary>No Java reference is held, so there is nothing to release.</summary>
+        public void Dispose()
+        {
         }
 
         public override string ToString()

@@ -48,6 +48,12 @@ namespace DG.Tweening
             if (t != null && !t.killed) t.paused = true;
             return t;
         }
+
+        /// <summary>Stops the tween where it is; its OnComplete does not run.</summary>
+        public static void Kill(this Tween t, bool complete = false)
+        {
+            if (t != null) t.killed = true;
+        }
     }
 
     public static class ShortcutExtensions

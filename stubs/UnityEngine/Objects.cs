@@ -161,6 +161,7 @@ namespace UnityEngine
         internal bool started;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return World.StartCoroutine(this, routine); }
+        public void StopAllCoroutines() { World.StopCoroutines(this); }
         public void Invoke(string methodName, float time) { World.Invoke(this, methodName, time); }
         public void CancelInvoke(string methodName) { World.CancelInvoke(this, methodName); }
         public void CancelInvoke() { World.CancelInvoke(this, null); }

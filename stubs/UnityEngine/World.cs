@@ -227,6 +227,12 @@ namespace UnityEngine
             return co;
         }
 
+        internal static void StopCoroutines(MonoBehaviour owner)
+        {
+            foreach (Coroutine co in coroutines)
+                if (ReferenceEquals(co.owner, owner)) co.done = true;
+        }
+
         static void Advance(Coroutine co)
         {
             while (co.stack.Count > 0)

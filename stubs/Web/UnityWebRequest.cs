@@ -21,7 +21,7 @@ namespace UnityEngine.Networking
         }
     }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         private readonly string url;
         internal Task<WebResult> fetch;
@@ -47,6 +47,11 @@ namespace UnityEngine.Networking
                 fetch = WebFetch.Get(url);
             }
             return new WebRequestOperation(this);
+        }
+
+        /// <summary>Nothing native to free here; the answer stays readable.</summary>
+        public void Dispose()
+        {
         }
 
         internal bool isDone
