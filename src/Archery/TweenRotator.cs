@@ -41,25 +41,19 @@ namespace Archery
             sequence = DOTween.Sequence();
             sequence.Append(AnimManager.Rotate(gameObject, degreeRange, rotateDuration));
 
-            LoopType loopType;
             if (reverse)
             {
                 // The swing back follows the sweep in the same sequence, at the reverse speed.
                 reverseSequence = DOTween.Sequence();
                 reverseSequence.Append(AnimManager.Rotate(gameObject, -degreeRange, reverseDuration));
                 sequence.Append(reverseSequence);
-                loopType = LoopType.Restart;
-            }
-            else
-            {
-                loopType = LoopType.Restart;
             }
 
             sequence.SetEase(Ease.Linear);
             // -1 means the tween loops forever, starting again from the same angle each time; with
             // reverse each loop sweeps forward and then back, so the object swings across
             // degreeRange.
-            sequence.SetLoops(-1,loopType);
+            sequence.SetLoops(-1,LoopType.Restart);
         }
 
         public void EnableMovement()

@@ -50,7 +50,7 @@ namespace DG.Tweening
         }
 
         /// <summary>Stops the tween where it is; its OnComplete does not run.</summary>
-        public static void Kill(this Tween t, bool complete = false)
+        public static void Kill(this Tween t)
         {
             if (t != null) t.killed = true;
         }
