@@ -41,9 +41,9 @@ public class Ads : MonoBehaviour
 
     static Ads()
     {
-        GameObject mobjectName = new GameObject(objectName);
-        DontDestroyOnLoad(mobjectName);
-        instance = mobjectName.AddComponent<Ads>();
+        GameObject go = new GameObject(objectName);
+        DontDestroyOnLoad(go);
+        instance = go.AddComponent<Ads>();
 
         // Only the AdMob plugin is registered, so adsPlugins has one entry and any configured
         // index at or above 1 falls back to index 0.

@@ -47,10 +47,10 @@ public class LevelDailyRwward : MonoBehaviour
                 if (!TouchHelper.IsPointerOverUIObject())
                 {
                     Vector3 position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-                    RaycastHit2D hit2 = Physics2D.Raycast(position, Vector2.zero);
-                    if (hit2.collider != null)
+                    RaycastHit2D hit = Physics2D.Raycast(position, Vector2.zero);
+                    if (hit.collider != null)
                     {
-                         BalloonController.Explode(hit2.collider.gameObject);
+                         BalloonController.Explode(hit.collider.gameObject);
 
                     }
                 }

@@ -41,11 +41,11 @@ public class ScaleAnimDialog : Dialog
     private void StartEnterAnim()
     {
         panel.transform.localScale = Vector3.zero;
-        var zeroToOneSequence = AnimToZero(0.001f);
-        var oneToZeroSequence = AnimToOne(animDuration);
+        var toZeroSequence = AnimToZero(0.001f);
+        var toOneSequence = AnimToOne(animDuration);
         var sequence = DOTween.Sequence();
-        sequence.Append(zeroToOneSequence);
-        sequence.Append(oneToZeroSequence);
+        sequence.Append(toZeroSequence);
+        sequence.Append(toOneSequence);
         sequence.OnComplete(() =>
         {
             isDialogAnimating = false;

@@ -59,8 +59,8 @@ public class SceneManagerExt : MonoBehaviour
         checkGameTitle(sceneName);
 
         float halfTime = animationTime / 2;
-        Sequence dull = AnimManager.FadeOut(img, halfTime);
-        dull.OnComplete(delegate{
+        Sequence sequence = AnimManager.FadeOut(img, halfTime);
+        sequence.OnComplete(delegate{
             // The overlay is hidden after each fade-out, and LoadScene activates it again.
             gameObject.SetActive(false);
         });

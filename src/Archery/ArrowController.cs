@@ -164,11 +164,11 @@ namespace Archery {
 		}
 
 		public void enableVerticalMove(float moveSpeed, float screenLimit) {
-			VerticalMovement horizontalMovement = gameObject.AddComponent<VerticalMovement> ();
-			horizontalMovement.moveSpeed = moveSpeed;
-			horizontalMovement.screenLimit = screenLimit;
-			horizontalMovement.EnableMovement ();
-			movement = horizontalMovement;
+			VerticalMovement verticalMovement = gameObject.AddComponent<VerticalMovement> ();
+			verticalMovement.moveSpeed = moveSpeed;
+			verticalMovement.screenLimit = screenLimit;
+			verticalMovement.EnableMovement ();
+			movement = verticalMovement;
 		}
 
 		/**

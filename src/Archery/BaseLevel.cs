@@ -117,7 +117,7 @@ namespace Archery
             if (shouldFireArrow)
             {
                 shouldFireArrow =false;
-                ShouldFireArrow();
+                FireArrow();
                 SoundManager.instance.playArrowSound();
             }
         }
@@ -377,7 +377,7 @@ namespace Archery
         /// <summary>
         /// 自动发射箭
         /// </summary>
-        protected abstract void ShouldFireArrow();
+        protected abstract void FireArrow();
 
         /// <summary>
         /// 真正的剩余数

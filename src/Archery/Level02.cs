@@ -155,15 +155,15 @@ namespace Archery
         protected override GameObject generateArrow()
         {
             GameObject currentArrow;
-            int leftCount = arrowGenerator.getArrowLeftCount();
-            int rightCount = arrowGeneratorTop.getArrowLeftCount();
-            // Both operands test rightCount, so leftCount is not checked here.
-            if (rightCount > 0 && rightCount > 0)
+            int bottomCount = arrowGenerator.getArrowLeftCount();
+            int topCount = arrowGeneratorTop.getArrowLeftCount();
+            // Both operands test topCount, so bottomCount is not checked here.
+            if (topCount > 0 && topCount > 0)
             {
                 // Picks a generator with odds in proportion to its remaining arrows; e.g. 3 and 1
                 // left gives 3/4 for the bottom one.
-                int randIndex= UnityEngine.Random.Range(0,leftCount+rightCount);
-                if (randIndex < leftCount)
+                int randIndex= UnityEngine.Random.Range(0,bottomCount+topCount);
+                if (randIndex < bottomCount)
                 {
                     currentArrow = arrowGenerator.generateArrow();
                     currentArrowGenerator = arrowGenerator;
@@ -174,7 +174,7 @@ namespace Archery
                     currentArrowGenerator = arrowGeneratorTop;
                 }
             }
-            else if(rightCount > 0)
+            else if(topCount > 0)
             {
                 currentArrow = arrowGeneratorTop.generateArrow();
                 currentArrowGenerator = arrowGeneratorTop;

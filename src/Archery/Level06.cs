@@ -19,13 +19,13 @@ namespace Archery
         protected override void Start()
         {
             // Arrow counts: 7 bottom-colour, 4 top-colour, 1 balloon.
-            int[] clr = new int[] { 7, 4, 1};
-            Color[] colors = ColorArray.getRandomColors(clr.Length);
+            int[] colorCounts = new int[] { 7, 4, 1};
+            Color[] colors = ColorArray.getRandomColors(colorCounts.Length);
             Utils.changeAllColor(woodGroupBottom, colors[0]);
             Utils.changeAllColor(woodGroupTop, colors[1]);
 
-            int at = UnityEngine.Random.Range(0, 2);
-            if (at == 0)
+            int randomBalloonIndex = UnityEngine.Random.Range(0, 2);
+            if (randomBalloonIndex == 0)
             {
                 isBalloonAtTop = true;
             }
@@ -38,32 +38,30 @@ namespace Archery
             KeepWoodArrow(woodGroupTop, 4);
             KeepWoodArrow(woodGroupBottom, 2);
 
-            // These names are crossed: bottomBalloon is searched under the top group and
-            // topBalloon under the bottom group.
-            GameObject bottomBalloon = Utils.findChildByTag(woodGroupTop,Global.TAG_Balloon);
-            GameObject topBalloon = Utils.findChildByTag(woodGroupBottom, Global.TAG_Balloon);
+            GameObject topBalloon = Utils.findChildByTag(woodGroupTop,Global.TAG_Balloon);
+            GameObject bottomBalloon = Utils.findChildByTag(woodGroupBottom, Global.TAG_Balloon);
             if (!isBalloonAtTop)
-            {
-                GameObject.Destroy(bottomBalloon);
-                Utils.changeSelfColor(topBalloon, colors[2]);
-                GameUtils.enableBalloonCoin(topBalloon);
-            }
-            else
             {
                 GameObject.Destroy(topBalloon);
                 Utils.changeSelfColor(bottomBalloon, colors[2]);
                 GameUtils.enableBalloonCoin(bottomBalloon);
             }
-            arrowGenerator.AddColorRange(colors[0], clr[0]);
-            arrowGeneratorTop.AddColorRange(colors[1], clr[1]);
+            else
+            {
+                GameObject.Destroy(bottomBalloon);
+                Utils.changeSelfColor(topBalloon, colors[2]);
+                GameUtils.enableBalloonCoin(topBalloon);
+            }
+            arrowGenerator.AddColorRange(colors[0], colorCounts[0]);
+            arrowGeneratorTop.AddColorRange(colors[1], colorCounts[1]);
             // The balloon arrow goes to the generator chosen by isBalloonAtTop.
             if (isBalloonAtTop)
             {
-                arrowGeneratorTop.AddColorRange(colors[2], clr[2]);
+                arrowGeneratorTop.AddColorRange(colors[2], colorCounts[2]);
             }
             else
             {
-                arrowGenerator.AddColorRange(colors[2], clr[2]);
+                arrowGenerator.AddColorRange(colors[2], colorCounts[2]);
             }
 
             GameUtils.randomRotation(woodGroupTop);
@@ -108,13 +106,13 @@ namespace Archery
         protected override GameObject generateArrow()
         {
             GameObject currentArrow;
-            int leftCount = arrowGenerator.getArrowLeftCount();
-            int rightCount = arrowGeneratorTop.getArrowLeftCount();
-            // Both operands test rightCount, so leftCount is not checked here.
-            if (rightCount > 0 && rightCount > 0)
+            int bottomCount = arrowGenerator.getArrowLeftCount();
+            int topCount = arrowGeneratorTop.getArrowLeftCount();
+            // Both operands test topCount, so bottomCount is not checked here.
+            if (topCount > 0 && topCount > 0)
             {
-                int randIndex = UnityEngine.Random.Range(0, leftCount + rightCount);
-                if (randIndex < leftCount)
+                int randIndex = UnityEngine.Random.Range(0, bottomCount + topCount);
+                if (randIndex < bottomCount)
                 {
                     currentArrow = arrowGenerator.generateArrow();
                     currentArrowGenerator = arrowGenerator;
@@ -127,7 +125,7 @@ namespace Archery
                     onTopArrowGenerated(currentArrow);
                 }
             }
-            else if (rightCount > 0)
+            else if (topCount > 0)
             {
                 currentArrow = arrowGeneratorTop.generateArrow();
                 currentArrowGenerator = arrowGeneratorTop;

@@ -58,8 +58,8 @@ namespace Archery
                 Utils.changeAllColor(child, colorArray[index]);
             }
 
-            List<GameObject> compList = Utils.findChildrenByTag(balloonGroup, Global.TAG_Balloon);
-            GameUtils.randomBalloonCoin(compList, 2);
+            List<GameObject> balloonList = Utils.findChildrenByTag(balloonGroup, Global.TAG_Balloon);
+            GameUtils.randomBalloonCoin(balloonList, 2);
 
             base.Start();
         }

@@ -89,19 +89,18 @@ namespace Archery
          protected override GameObject generateArrow()
          {
 
-            // Note that leftTop reads the bottom generator and leftBottom the top one.
-            int leftTop = arrowGenerator.getArrowLeftCount();
-            int leftBottom = arrowGeneratorTop.getArrowLeftCount();
+            int leftBottom = arrowGenerator.getArrowLeftCount();
+            int leftTop = arrowGeneratorTop.getArrowLeftCount();
 
             GameObject currentArrow;
 
-            if (leftBottom > 0 && leftBottom > 0)
+            if (leftTop > 0 && leftTop > 0)
             {
                 // Picks a generator weighted by the arrows left in each, so the one with more
                 // arrows left is chosen more often.
-                int whitchArrowGenerator = UnityEngine.Random.Range(0, leftTop + leftBottom);
+                int whitchArrowGenerator = UnityEngine.Random.Range(0, leftBottom + leftTop);
 
-                if (whitchArrowGenerator < leftTop)
+                if (whitchArrowGenerator < leftBottom)
                 {
                     currentArrow = arrowGenerator.generateArrow();
                     currentArrowGenerator = arrowGenerator;
@@ -114,7 +113,7 @@ namespace Archery
                 }
             }
             else {
-                if (leftBottom > 0) {
+                if (leftTop > 0) {
                     currentArrow = arrowGeneratorTop.generateArrow();
                     currentArrowGenerator = arrowGeneratorTop;
                 }

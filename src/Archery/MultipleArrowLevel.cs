@@ -21,7 +21,7 @@ namespace Archery {
 		/// </summary>
 		protected abstract ArrowGenerator[] GetArrowGenerators();
 		
-		protected override void ShouldFireArrow()
+		protected override void FireArrow()
 		{
 			if (currentArrows != null)
 			{

@@ -25,7 +25,7 @@ namespace Archery
 			currentArrow = generateArrow();
 		}
 		
-		protected override void ShouldFireArrow()
+		protected override void FireArrow()
 		{
 			if (currentArrow != null)
 			{
