@@ -40,7 +40,7 @@ public class FBStatisticsUtils
         param.Add("result", result);
         // StatisticsUtils.EndLevel and ExitLevel also report through this event; the level
         // duration in whole seconds is the value to sum.
-        FB.LogAppEvent("start_level", (float)time, param);
+        FB.LogAppEvent("start_level", time, param);
         Debug.Log(TAG + "start_level:" + Utilities.ToJson(param));
     }
 

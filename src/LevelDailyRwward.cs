@@ -73,7 +73,7 @@ public class LevelDailyRwward : MonoBehaviour
             DestroyImmediate(lastBalloonGroup);
         }
 
-        GameObject obj = Instantiate(balloonGroup, Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject obj = Instantiate(balloonGroup, Vector3.zero, Quaternion.identity);
 
         Color[] colors = ColorArray.getRandomColors(4);
 

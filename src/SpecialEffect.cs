@@ -45,7 +45,7 @@ public class SpecialEffect : MonoBehaviour
 
     public void balloonExplode()
     {
-        ParticleSystem ps = Instantiate(particle, particlePosition, Quaternion.identity) as ParticleSystem;
+        ParticleSystem ps = Instantiate(particle, particlePosition, Quaternion.identity);
         Utils.ChangeParticleColor(ps, ColorArray.randomColor());
         // The particle object is removed after one second so bursts do not pile up.
         Destroy(ps.gameObject, 1f);

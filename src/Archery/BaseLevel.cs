@@ -201,8 +201,7 @@ namespace Archery
         private void showLevelEndDialog(bool isSuccessful)
         {
             AddCoins();
-            Dialog dialog = DialogController.instance.GetDialog(DialogType.LEVEL_END);
-            DialogLevelEnd dialogLevelEnd = (DialogLevelEnd)dialog;
+            DialogLevelEnd dialogLevelEnd = (DialogLevelEnd)DialogController.instance.GetDialog(DialogType.LEVEL_END);
             // winCoins is still read after AddCoins, so the dialog shows the amount just credited.
             dialogLevelEnd.SetResult(isSuccessful, winCoins, getArrowFiredCount());
             dialogLevelEnd.Show();
@@ -210,9 +209,7 @@ namespace Archery
 
         private void ShowLevelRescueDialog()
         {
-            Dialog dialog = DialogController.instance.GetDialog(DialogType.LEVEL_RESCUE);
-            DialogLevelRescue dialogLevelRescue = (DialogLevelRescue)dialog;
-            dialogLevelRescue.Show();
+            DialogController.instance.GetDialog(DialogType.LEVEL_RESCUE).Show();
         }
 
         private int getCurrentLevel()

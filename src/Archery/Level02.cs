@@ -82,9 +82,7 @@ namespace Archery
             //弹出引导
             if (!LevelManager.HasLevelGuideShown())
             {
-                Dialog dialog = DialogController.instance.GetDialog(DialogType.LEVEL_GUIDE);
-                DialogLevelGuide dialogLevelGuide = (DialogLevelGuide)dialog;
-                dialogLevelGuide.Show();
+                DialogController.instance.GetDialog(DialogType.LEVEL_GUIDE).Show();
             }
         }
 

@@ -53,9 +53,7 @@ namespace Archery
             //弹出引导
             if (!LevelManager.HasLevelGuideShown())
             {
-                Dialog dialog = DialogController.instance.GetDialog(DialogType.LEVEL_GUIDE);
-                DialogLevelGuide dialogLevelGuide = (DialogLevelGuide)dialog;
-                dialogLevelGuide.Show();
+                DialogController.instance.GetDialog(DialogType.LEVEL_GUIDE).Show();
             }
         }
 
@@ -79,10 +77,8 @@ namespace Archery
 
             float startDegree= UnityEngine.Random.Range(balloonStartDegree, balloonEndDegree);
             
-            GameObject balloonWood;
-            balloonWood = GameObject.Instantiate(balloon, Vector3.zero, Quaternion.identity) as GameObject;
-            Vector3 loc;
-            loc = GameUtils.CircleOutterLocationByDegree(bigWood, balloonWood, startDegree);
+            GameObject balloonWood = GameObject.Instantiate(balloon, Vector3.zero, Quaternion.identity);
+            Vector3 loc = GameUtils.CircleOutterLocationByDegree(bigWood, balloonWood, startDegree);
             balloonWood.transform.position = loc;
             // Turns the balloon so it points outward at startDegree.
             balloonWood.transform.Rotate(new Vector3(0, 0, startDegree - 90));

@@ -69,7 +69,7 @@ namespace Archery
                 float height = balloonGroup.transform.position.y - i * balloonPairHeight;
                 Vector3 newPosition = new Vector3(random, height, 0);
                 Debug.Log("newPosition:" + newPosition);
-                GameObject obj = Instantiate(balloonPair, newPosition, Quaternion.identity) as GameObject;
+                GameObject obj = Instantiate(balloonPair, newPosition, Quaternion.identity);
                 obj.transform.SetParent(balloonGroup.transform);
             }
 

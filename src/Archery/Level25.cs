@@ -27,7 +27,7 @@ namespace Archery
             int rightCount;
             int bottomCount;
             GameObject woodPrefab = loadRandomWood(out leftCount, out rightCount, out bottomCount);
-            wood = Instantiate(woodPrefab, woodLocation, Quaternion.identity) as GameObject;
+            wood = Instantiate(woodPrefab, woodLocation, Quaternion.identity);
             wood.GetComponent<Rotator>().rotateSpeed = woodRotateSpeed;
 
             // Arrow counts follow the picked layout's sections in order left, right, bottom, so

@@ -78,7 +78,7 @@ namespace Archery {
 			ArrowGenerator[] arrowGenerators = GetArrowGenerators ();
 
 			// Only the first reset reports completion, so the rescue-completed step runs once.
-			arrowGenerators[0].ResetArrow(currentArrows[0],new DG.Tweening.TweenCallback(onGameRescueCompleted));
+			arrowGenerators[0].ResetArrow(currentArrows[0],onGameRescueCompleted);
 
 			for(int i =1;i<arrowGenerators.Length;i++){
 				arrowGenerators[i].ResetArrow(currentArrows[i], null);

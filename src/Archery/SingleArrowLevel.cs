@@ -73,7 +73,7 @@ namespace Archery
 
 			// Puts the arrow back at the recorded or default pose; when done, the rescue finishes
 			// and then the arrow is reset.
-			GetCurrentArrowGenerator ().ResetArrow (currentArrow, currentPosition, currentRotation,new DG.Tweening.TweenCallback(onResetCompleted));
+			GetCurrentArrowGenerator ().ResetArrow (currentArrow, currentPosition, currentRotation,onResetCompleted);
 		}
 		
 		/// <summary>
