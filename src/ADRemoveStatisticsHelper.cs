@@ -18,9 +18,7 @@ public class ADRemoveStatisticsHelper
             Debug.Log("from is null,return");
             return;
         }
-        string name = "remove_ads";
-        string param_1 = result;
-        FBStatisticsUtils.ClickEvent(name, from, param_1);
+        FBStatisticsUtils.ClickEvent("remove_ads", from, result);
         from = null;
     }
 }

@@ -349,10 +349,8 @@ public class Ads : MonoBehaviour
             order.Add(0);
             return order;
         }
-        List<AdsRemoteConfig.CountryConfig> countryOrders = null;
-        List<int> platformOrder = null;
-        countryOrders = config.android.country;
-        platformOrder = config.android.order;
+        List<AdsRemoteConfig.CountryConfig> countryOrders = config.android.country;
+        List<int> platformOrder = config.android.order;
 
         if (countryOrders == null || countryOrders.Count == 0)
         {

@@ -9,9 +9,8 @@ public class BtnFeedBack : BtnBase {
         base.OnButtonClick();
 
         string To = "contact@gamestudio.example";
-        string platform = string.Empty;
         // The platform label is always "Android", whatever device is running the game.
-        platform = "Android";
+        string platform = "Android";
 
         string subject = "Tap On Time V" + Application.version + " " + platform;
         string body = string.Empty;

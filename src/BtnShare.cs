@@ -32,8 +32,7 @@ public class BtnShare : BtnBase
 
     private void sharePic()
     {
-        var url = string.Empty;
-        url = "https://play.google.com/store/apps/details?id=com.example.archerygame";
+        var url = "https://play.google.com/store/apps/details?id=com.example.archerygame";
         var message = "Arrows are ready, get them on:" + url;
         ShareUtil.ShareNative(message, getShareFilePath("Image/share"), url);
     }

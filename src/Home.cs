@@ -38,8 +38,7 @@ public class Home : MonoBehaviour
             AdsRemoteConfig.instance.begin();
 			IAPManager.instance.init ();
             SoundManager.instance.playBgMusic();
-            string appKey = string.Empty;
-			appKey = "YOUR_UMENG_APP_KEY";
+            string appKey = "YOUR_UMENG_APP_KEY";
             Umeng.Analytics.StartWithAppKeyAndChannelId(appKey, StatisticsUtils.GetAppChannel(appChannel));
             inited = true;
         }//保证只执行一次

@@ -140,8 +140,7 @@ namespace Archery
                     resourcePath = "Prefabs/WoodGroup_1x1";
                     break;
             }
-            GameObject woodPrefab = Resources.Load<GameObject>(resourcePath);
-            return woodPrefab;
+            return Resources.Load<GameObject>(resourcePath);
         }
 
 

@@ -130,8 +130,7 @@ namespace Archery
                     resourcePath = "Prefabs/WoodGroup_1x1";
                     break;
             }
-            GameObject woodPrefab = Resources.Load<GameObject>(resourcePath);
-            return woodPrefab;
+            return Resources.Load<GameObject>(resourcePath);
         }
 
         protected override int GetLevelArrowCount()

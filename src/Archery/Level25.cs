@@ -125,9 +125,7 @@ namespace Archery
                     randomPath = "Prefabs/WoodGroup_1x1x1";
                     break;
             }
-            GameObject obj = UnityEngine.Resources.Load<GameObject>(randomPath);
-
-            return obj;
+            return UnityEngine.Resources.Load<GameObject>(randomPath);
         }
 
         protected override Vector3 GetCurrentArrowRotation()

@@ -69,8 +69,7 @@ namespace Archery {
 		
 		protected override int getArrowLeftCount()
 		{
-			ArrowGenerator[] arrowGenerators = GetArrowGenerators ();
-			return arrowGenerators[0].getArrowLeftCount();
+			return GetArrowGenerators ()[0].getArrowLeftCount();
 		}
 		
 		protected override void DoGameRescueAction()

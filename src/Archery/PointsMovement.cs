@@ -41,14 +41,12 @@ namespace Archery
 
         private Vector3 peek()
         {
-            Vector3 position = (Vector3)positionQueue.Peek();
-            return position;
+            return (Vector3)positionQueue.Peek();
         }
 
         private Vector3 Dequeue()
         {
-            Vector3 position = (Vector3)positionQueue.Dequeue();
-            return position;
+            return (Vector3)positionQueue.Dequeue();
         }
 
         private void Enqueue(Vector3 position)
