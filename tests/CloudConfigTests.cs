@@ -7,7 +7,7 @@ using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 9: the cloud config pulled from the stand-in server (HTTP_PROXY points the game's URL at it).</summary>
+/// <summary>The cloud config pulled from the stand-in server (HTTP_PROXY points the game's URL at it).</summary>
 public class CloudConfigTests : WorldTest, IDisposable
 {
     const string RefreshTime = "CloudControlManager.RefreshTime";

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 2: a level's Start builds its targets and arrow stock from its scene, a tap fires, the host's
+/// A level's Start builds its targets and arrow stock from its scene, a tap fires, the host's
 /// contacts decide. The scenes below are the host's part: the objects each level's scene holds.
 /// </summary>
 public class LevelTests : WorldTest

@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Home and its navigation (job 1), choose level, scene changes and the title (job 10), settings (job 11).</summary>
+/// <summary>Home and its navigation; choose level, scene changes and the title; settings.</summary>
 public class MenuTests : WorldTest
 {
     const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;

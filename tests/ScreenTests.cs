@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Audio setting and special effect screens (job 12); the daily reward round (job 13).</summary>
+/// <summary>Audio setting and special effect screens; the daily reward round.</summary>
 public class ScreenTests : WorldTest
 {
     static readonly Color[] Palette = { ColorArray.RED, ColorArray.GREEN, ColorArray.BLUE, ColorArray.YELLOW };
