@@ -209,7 +209,7 @@ namespace Archery
 
         private void ShowLevelRescueDialog()
         {
-            DialogController.instance.GetDialog(DialogType.LEVEL_RESCUE).Show();
+            DialogController.instance.ShowDialog(DialogType.LEVEL_RESCUE);
         }
 
         private int getCurrentLevel()

@@ -26,7 +26,7 @@ namespace Archery
             //弹出引导
             if (!LevelManager.HasLevelGuideShown())
             {
-                DialogController.instance.GetDialog(DialogType.LEVEL_GUIDE).Show();
+                DialogController.instance.ShowDialog(DialogType.LEVEL_GUIDE);
             }
 		}
     }
